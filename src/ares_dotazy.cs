@@ -1656,3 +1656,222 @@ public class textType
         }
     }
 }
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_datatypes/v_1.0.4")]
+public enum ares_dotaz_typ
+{
+    
+    Standard,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_datatypes/v_1.0.4")]
+public enum vystup_format
+{
+    
+    XML,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_datatypes/v_1.0.4")]
+public enum ares_vyber_typ
+{
+    
+    FREE,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_datatypes/v_1.0.4")]
+public enum typ_registru
+{
+    
+    OR,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_datatypes/v_1.0.4")]
+public enum zdroj_type
+{
+    
+    OR,
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_answer/v_1.0.1")]
+public class Ares_odpovedi
+{
+    
+    private odpoved[] odpovedField;
+    
+    [System.Xml.Serialization.XmlElementAttribute("Odpoved", Order=0)]
+    public odpoved[] Odpoved
+    {
+        get
+        {
+            return this.odpovedField;
+        }
+        set
+        {
+            this.odpovedField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_answer/v_1.0.1")]
+public class odpoved
+{
+    
+    private chybova_odpoved[] errorField;
+    
+    private zaznam[] zaznamField;
+    
+    [System.Xml.Serialization.XmlElementAttribute("Error", Order=0)]
+    public chybova_odpoved[] Error
+    {
+        get
+        {
+            return this.errorField;
+        }
+        set
+        {
+            this.errorField = value;
+        }
+    }
+    
+    [System.Xml.Serialization.XmlElementAttribute("Zaznam", Order=1)]
+    public zaznam[] Zaznam
+    {
+        get
+        {
+            return this.zaznamField;
+        }
+        set
+        {
+            this.zaznamField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_answer/v_1.0.1")]
+public class zaznam
+{
+    
+    private string obchodni_firmaField;
+    
+    private string iCOField;
+    
+    private identifikace identifikaceField;
+    
+    [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+    public string Obchodni_firma
+    {
+        get
+        {
+            return this.obchodni_firmaField;
+        }
+        set
+        {
+            this.obchodni_firmaField = value;
+        }
+    }
+    
+    [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+    public string ICO
+    {
+        get
+        {
+            return this.iCOField;
+        }
+        set
+        {
+            this.iCOField = value;
+        }
+    }
+    
+    [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+    public identifikace Identifikace
+    {
+        get
+        {
+            return this.identifikaceField;
+        }
+        set
+        {
+            this.identifikaceField = value;
+        }
+    }
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+[System.ServiceModel.ServiceContractAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/wsdl/standard.wsdl", ConfigurationName="HttpSoapStandard")]
+public interface HttpSoapStandard
+{
+    
+    [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+    [System.ServiceModel.XmlSerializerFormatAttribute()]
+    GetXmlFileResponse GetXmlFile(GetXmlFileRequest request);
+}
+
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+[System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+[System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+public partial class GetXmlFileRequest
+{
+    
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_request/v_1.0.1", Order=0)]
+    public Ares_dotazy Ares_dotazy;
+}
+
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+[System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+[System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+public partial class GetXmlFileResponse
+{
+    
+    [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://wwwinfo.mfcr.cz/ares/xml_doc/schemas/ares/ares_answer/v_1.0.1", Order=0)]
+    public Ares_odpovedi Ares_odpovedi;
+}
+
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+public partial class HttpSoapStandardClient : System.ServiceModel.ClientBase<HttpSoapStandard>, HttpSoapStandard
+{
+    
+    public HttpSoapStandardClient() : 
+            base(new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress(System.Environment.GetEnvironmentVariable("ARES_URL") ?? "http://wwwinfo.mfcr.cz/cgi-bin/ares/xar.cgi"))
+    {
+    }
+    
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    GetXmlFileResponse HttpSoapStandard.GetXmlFile(GetXmlFileRequest request)
+    {
+        return base.Channel.GetXmlFile(request);
+    }
+    
+    public Ares_odpovedi GetXmlFile(Ares_dotazy Ares_dotazy)
+    {
+        GetXmlFileRequest inValue = new GetXmlFileRequest();
+        inValue.Ares_dotazy = Ares_dotazy;
+        GetXmlFileResponse retVal = ((HttpSoapStandard)(this)).GetXmlFile(inValue);
+        return retVal.Ares_odpovedi;
+    }
+}
