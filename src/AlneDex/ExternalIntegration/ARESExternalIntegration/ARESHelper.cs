@@ -34,7 +34,7 @@ namespace AlneDex.ExternalIntegration.ARESExternalIntegration
                 if (responseData != null && responseData.Odpoved.Length > 0)
                 {
                     if ((responseData.Odpoved[0].Error == null && responseData.Odpoved[0].Zaznam != null && responseData.Odpoved[0].Zaznam.Length > 0)
-                        || (responseData.Odpoved[0].Error != null && responseData.Odpoved[0].Error.Length <= 0))
+                        || (responseData.Odpoved[0].Error != null && responseData.Odpoved[0].Error.Length <= 0 && responseData.Odpoved[0].Zaznam != null && responseData.Odpoved[0].Zaznam.Length > 0))
                     {
                         result = new ARESCompanyInfo();
                         // Only the first record is used; any further matches are ignored.
